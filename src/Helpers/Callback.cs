@@ -1,0 +1,6 @@
+namespace Helpers {
+	/// <summary>
+	/// Parameterless notification used for finish callbacks.
+	/// </summary>
+	public delegate void Callback();
+}
