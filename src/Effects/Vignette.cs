@@ -128,8 +128,8 @@ namespace Effects
 
         public void TriggerHeartBeat()
         {
-            // Replays the heartbeat curve with forceRewind set.
-            _heartBeatScale.PlayForward(forceRewind: true);
+            // Replays the heartbeat curve from its start, even while it still runs.
+            _heartBeatScale.PlayForward(resetIfRunning: true);
         }
     }
 }

@@ -73,7 +73,7 @@ namespace Interactables.DialogNS
                 // The group is locked first so the earlier leftover entry is hidden before the
                 // response entry shows.
                 _optionGroup.SelectionWasMade();
-                responseEntry.ShowEntry();
+                responseEntry.ShowEntry(null);
             }
             else
             {

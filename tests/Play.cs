@@ -1,0 +1,57 @@
+using System;
+using System.Reflection;
+using Helpers;
+using Player;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Starts each test afresh on the stand-in's frame loop with the player's scenes.
+    /// </summary>
+    public static class Play
+    {
+        public const string Empty = "Empty";
+
+        /// <summary>
+        /// Drops what an earlier test left, the kept manager too, and loads the scene.
+        /// </summary>
+        public static void Load(string scene)
+        {
+            foreach (var root in Engine.Roots)
+            {
+                UnityEngine.Object.Destroy(root);
+            }
+            typeof(TimedTriggerManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            Engine.SetPointer(0, 0);
+            Scenes.Register();
+            Engine.RegisterScene(Empty, () => { });
+            Engine.LoadScene(scene);
+        }
+
+        /// <summary>
+        /// Runs the frames of that many seconds, calling each after every frame.
+        /// </summary>
+        public static void Frames(float seconds, Action each = null)
+        {
+            for (var i = 0; i < MathF.Round(seconds / Engine.FrameTime); i++)
+            {
+                Engine.Frame();
+                each?.Invoke();
+            }
+        }
+
+        public static T Get<T>(string name)
+        {
+            return GameObject.Find(name).GetComponent<T>();
+        }
+
+        public static bool Shown(string name)
+        {
+            return GameObject.Find(name) != null;
+        }
+    }
+}
