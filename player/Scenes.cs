@@ -165,6 +165,7 @@ namespace Player
                 credits.SetActive(true);
                 credits.GetComponent<CreditsMover>().StartMoving();
             }, "You tell the deer the skull's story.", "The deer smiles and wakes.");
+            story.no.hideAtEnd = story.yes.hideAtEnd = deer.initialEntry;
             deer.haveStoryDialog = story;
 
             var eye = _add<EyeOpener>("DeerEye", deer.transform);
@@ -205,7 +206,7 @@ namespace Player
                     _entry("SkullThanks", canvas, skull, _ => skull.TriggerItemSwitch(), "Thank you. Take my story to the deer."),
                     GameManager.EventHasHat, "!" + GameManager.EventHasStory)
             };
-            _followWith(options, skull.initialEntry, skull.dialogAfterHatKnown);
+            _finishOptions(options, skull, skull.initialEntry, skull.dialogAfterHatKnown);
             skull.hat = _make("SkullHat", skull.transform);
         }
 
@@ -218,12 +219,13 @@ namespace Player
             options.options = new[]
             {
                 _option("OctopusAsk", options, "What are you doing?", null,
-                    _entry("OctopusAnswer", canvas, octopus, null, "Juggling. Always juggling.")),
+                    _entry("OctopusAnswer", canvas, octopus, null, "Juggling. A halo would suit me.")),
                 _option("OctopusGiveHalo", options, "Trade you a halo for the hat.", GameManager.EventHasHat,
                     _entry("OctopusThanks", canvas, octopus, _ => octopus.TriggerItemSwitch(), "A halo! Take the hat."),
                     GameManager.EventHasHalo, "!" + GameManager.EventHasHat)
             };
-            _followWith(options, octopus.initialEntry);
+            options.options[0].responseEntry.triggersEvent = GameManager.EventKnowsAboutHalo;
+            _finishOptions(options, octopus, octopus.initialEntry);
             octopus.hat = _make("OctopusHat", octopus.transform);
             octopus.halo = _make("OctopusHalo", octopus.transform);
         }
@@ -237,12 +239,13 @@ namespace Player
             options.options = new[]
             {
                 _option("SpiderAsk", options, "Why do you count?", null,
-                    _entry("SpiderAnswer", canvas, spider, null, "One is missing.")),
+                    _entry("SpiderAnswer", canvas, spider, null, "One leg is missing.")),
                 _option("SpiderGiveLeg", options, "Here is a leg.", GameManager.EventHasHalo,
                     _entry("SpiderThanks", canvas, spider, _ => spider.TriggerItemSwitch(), "Twenty-six! Take my halo."),
                     GameManager.EventHasLeg, "!" + GameManager.EventHasHalo)
             };
-            _followWith(options, spider.initialEntry);
+            options.options[0].responseEntry.triggersEvent = GameManager.EventKnowsAboutLeg;
+            _finishOptions(options, spider, spider.initialEntry);
             spider.leg = _make("SpiderLeg", spider.transform);
             spider.halo = _make("SpiderHalo", spider.transform);
         }
@@ -261,7 +264,7 @@ namespace Player
                     _entry("ClockThanks", canvas, clock, _ => clock.TriggerItemSwitch(), "Now I can see! Take this leg."),
                     GameManager.EventHasEye, "!" + GameManager.EventHasLeg)
             };
-            _followWith(options, clock.initialEntry);
+            _finishOptions(options, clock, clock.initialEntry);
             clock.eye = _make("ClockEye", clock.transform);
             clock.leg = _make("ClockLeg", clock.transform);
             var hand = _add<BodyClockIntestine>("ClockHand", clock.transform);
@@ -306,14 +309,18 @@ namespace Player
         }
 
         /// <summary>
-        /// Each response, and each given entry, leads back to the options.
+        /// Adds a goodbye option that shows the location's arrows, and leads each response and
+        /// each given entry back to the options.
         /// </summary>
-        private static void _followWith(DialogOptionSelection options, params DialogEntry[] entries)
+        private static void _finishOptions(DialogOptionSelection options, BaseScene scene, params DialogEntry[] entries)
         {
             foreach (var entry in entries.Concat(options.options.Select(option => option.responseEntry)))
             {
                 entry.followUp = options;
             }
+            var leave = _option(options.name.Replace("Options", "Leave"), options, "Goodbye.", null, null);
+            leave.showLocationArrowsFor = scene;
+            options.options = options.options.Append(leave).ToArray();
         }
 
         private static DialogOption _option(string name, DialogOptionSelection group, string text, string eventCode, DialogEntry response, params string[] conditions)

@@ -44,6 +44,45 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// Loads MainScene and switches to the location, as an arrow does.
+        /// </summary>
+        public static void Visit(string location)
+        {
+            Load(Scenes.Main);
+            Engine.Frame();
+            Interactables.Scenes.SceneManager.Instance.SwitchToScene(location);
+        }
+
+        public static T Child<T>(string parent, string child)
+        {
+            foreach (Transform t in GameObject.Find(parent).transform)
+            {
+                if (t.name == child)
+                {
+                    return t.GetComponent<T>();
+                }
+            }
+            return default;
+        }
+
+        /// <summary>
+        /// Runs frames until the named object is active, or the condition holds, for half a
+        /// minute at most: typing takes a random time.
+        /// </summary>
+        public static void Until(string name)
+        {
+            Until(() => Shown(name));
+        }
+
+        public static void Until(Func<bool> condition)
+        {
+            for (var i = 0; i < 1800 && !condition(); i++)
+            {
+                Engine.Frame();
+            }
+        }
+
         public static T Get<T>(string name)
         {
             return GameObject.Find(name).GetComponent<T>();
