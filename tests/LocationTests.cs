@@ -62,8 +62,12 @@ namespace Tests
             Assert.True(deer.isPlaying);
             Assert.Equal(0.7f, deer.volume, 3);
 
-            Music.MusicManager.Instance.PlayCredits();
+            GameManager.Instance.PlayerTriggeredEvent(GameManager.EventHasStory);
+            SceneManager.Instance.SwitchToScene("Nowhere");
+            SceneManager.Instance.SwitchToScene(SceneManager.SceneDeer);
+            Play.Until("Credits");
             var credits = Play.Get<AudioSource>("MusicCredits");
+            Assert.InRange(credits.volume, 0f, 0.01f);
             Play.Frames(5f);
             Assert.InRange(credits.volume, 0.3f, 0.4f);
             Assert.False(deer.isPlaying);

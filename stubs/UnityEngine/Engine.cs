@@ -62,7 +62,7 @@ namespace UnityEngine
 
         public static void Run(float seconds)
         {
-            for (var i = 0; i < Mathf.Max(1, MathF.Round(seconds / FrameTime)); i++)
+            for (var i = 0; i < MathF.Round(seconds / FrameTime); i++)
             {
                 Frame();
             }

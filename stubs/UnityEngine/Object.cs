@@ -122,7 +122,7 @@ namespace UnityEngine
             return default;
         }
 
-        public IEnumerable<Component> Components => _components;
+        internal IEnumerable<Component> Components => _components;
 
         /// <summary>
         /// The first active object of that name, searched from the scene roots down.

@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         public static float timeSinceLevelLoad { get; internal set; }
 
-        public static float deltaTime { get; internal set; } = Engine.FrameTime;
+        public static float deltaTime => Engine.FrameTime;
     }
 
     public static class Input
