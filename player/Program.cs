@@ -48,23 +48,25 @@ namespace Player
                 case "show" when name.Length == 0:
                     _show(Engine.Roots);
                     return;
-                case "show" or "click" or "enter" or "exit" when name.Length > 0:
+                case "show" when name.Length > 0:
                     var target = GameObject.Find(name);
-                    if (target == null)
-                    {
-                        Console.WriteLine($"No active object named '{name}'");
-                    }
-                    else if (words[0] == "show")
+                    if (target != null)
                     {
                         _show(new[] { target });
+                        return;
                     }
-                    else
-                    {
-                        (words[0] == "click" ? (Func<string, bool>) Engine.Click : words[0] == "enter" ? Engine.Enter : Engine.Exit)(name);
-                    }
+                    break;
+                case "click" when Engine.Click(name):
+                case "enter" when Engine.Enter(name):
+                case "exit" when Engine.Exit(name):
+                    return;
+                case "click" or "enter" or "exit" when name.Length > 0:
+                    break;
+                default:
+                    Console.WriteLine($"Unknown command '{line}'");
                     return;
             }
-            Console.WriteLine($"Unknown command '{line}'");
+            Console.WriteLine($"No active object named '{name}'");
         }
 
         /// <summary>
