@@ -43,6 +43,9 @@ namespace Tests
             Assert.True(Play.Shown("SpiderLeave"));
             Assert.False(Play.Shown("SpiderGiveLeg"));
             Assert.True(Play.Shown("SpiderToDeer"));
+
+            Engine.Click("SpiderAsk");
+            Assert.True(GameManager.Instance.WasEventTriggered(GameManager.EventKnowsAboutLeg));
         }
 
         [Fact]
