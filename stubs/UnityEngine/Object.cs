@@ -173,8 +173,8 @@ namespace UnityEngine
         internal void Remove()
         {
             _markDestroyed();
+            // Unparenting takes a root out of the scene, and a destroyed object is not put back.
             transform.SetParent(null);
-            Engine.RemoveRoot(this);
         }
 
         private void _markDestroyed()
