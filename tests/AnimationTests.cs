@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Animations;
 using Animations.Loops;
 using Xunit;
@@ -87,7 +88,11 @@ namespace Tests
         [Fact]
         public void ParseFromStringsSumsOneSineWaveForEachEntry()
         {
+            // A culture with a decimal comma reads the points all the same.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             var group = SineLoopGroup.ParseFromStrings("1,2", "0.25,0.5", "0,1.5707964");
+            CultureInfo.CurrentCulture = culture;
             Play.Frames(1f);
             // 1 * sin(π/2) + 2 * sin(π + π/2)
             Assert.Equal(-1f, group.Eval(), 3);

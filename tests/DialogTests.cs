@@ -3,6 +3,7 @@ using Interactables.DialogNS;
 using Interactables.Scenes;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Tests
@@ -53,12 +54,17 @@ namespace Tests
         {
             Play.Load(Player.Scenes.Main);
             var entryObject = new GameObject("Entry");
-            foreach (var name in new[] { "text2", "text10", "text1" })
+            foreach (var name in new[] { "text2", "text10", "text1", "text3" })
             {
                 var text = new GameObject(name, typeof(RectTransform), typeof(TextMeshProUGUI), typeof(TypeWriter));
                 text.transform.SetParent(entryObject.transform);
-                text.GetComponent<TextMeshProUGUI>().text = name;
+                text.GetComponent<TextMeshProUGUI>().text = name == "text3" ? "" : name;
             }
+            // An empty text at the end of the chain still finishes.
+            var finished = 0;
+            var last = Play.Child<TypeWriter>("Entry", "text3");
+            last.onFinish = new EventTrigger.TriggerEvent();
+            last.onFinish.AddListener(_ => finished++);
             var entry = entryObject.AddComponent<DialogEntry>();
             entry.ShowEntry(null);
 
@@ -75,6 +81,15 @@ namespace Tests
                 }
             });
             Assert.Equal("text1 text10 text2 ", order);
+            Assert.Equal(1, finished);
+
+            // Shown again while it types, the entry stays empty until its delay is over.
+            var first = Play.Child<TextMeshProUGUI>("Entry", "text1");
+            entry.ShowEntry(null);
+            Play.Until(() => first.text.Length > 1);
+            entry.ShowEntry(null);
+            Play.Frames(0.3f);
+            Assert.Equal("", first.text);
         }
 
         [Fact]
@@ -152,6 +167,19 @@ namespace Tests
             SceneManager.Instance.SwitchToScene(SceneManager.SceneSkull);
             SceneManager.Instance.SwitchToScene(SceneManager.SceneDeer);
             Assert.True(Play.Shown("DeerEnding"));
+        }
+
+        [Fact]
+        public void TheChoiceHidesTheBranchItShowedEvenWhenThatBranchSetsTheFlag()
+        {
+            Play.Visit(SceneManager.SceneDeer);
+            var story = (DialogEntryChoice) SceneDeer.Instance.haveStoryDialog;
+            story.no.triggersEvent = GameManager.EventHasStory;
+            SceneManager.Instance.SwitchToScene("Nowhere");
+            SceneManager.Instance.SwitchToScene(SceneManager.SceneDeer);
+            Assert.True(Play.Shown("DeerNoStory"));
+            story.HideEntry();
+            Assert.False(Play.Shown("DeerNoStory"));
         }
     }
 }

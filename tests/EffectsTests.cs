@@ -63,6 +63,12 @@ namespace Tests
         public void TheCreditsScrollTheShadowCopiesAndWobblesItsTextAndATextDriftsFromThePointer()
         {
             Play.Visit(SceneManager.SceneDeer);
+            // Credits shown before StartMoving stay where they are.
+            var waiting = Engine.Roots.First(root => root.name == "Credits");
+            waiting.SetActive(true);
+            Play.Frames(0.5f);
+            Assert.Equal(-600f, ((RectTransform) waiting.transform).anchoredPosition.y);
+            waiting.SetActive(false);
             GameManager.Instance.PlayerTriggeredEvent(GameManager.EventHasStory);
             SceneManager.Instance.SwitchToScene("Nowhere");
             SceneManager.Instance.SwitchToScene(SceneManager.SceneDeer);

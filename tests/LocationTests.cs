@@ -25,6 +25,15 @@ namespace Tests
             Play.Frames(2.6f);
             Assert.False(deer.isPlaying);
             Assert.Equal(0.7f, skull.volume, 3);
+
+            // Back to a track that still fades out: the fade-in takes over from the fade-out.
+            SceneManager.Instance.SwitchToScene(SceneManager.SceneDeer);
+            Play.Frames(1f);
+            SceneManager.Instance.SwitchToScene(SceneManager.SceneSkull);
+            Play.Frames(5.1f);
+            Assert.True(skull.isPlaying);
+            Assert.Equal(0.7f, skull.volume, 3);
+            Assert.False(deer.isPlaying);
         }
 
         [Fact]

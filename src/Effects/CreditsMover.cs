@@ -11,11 +11,15 @@ namespace Effects
         }
 
         /// <summary>
-        /// Scrolls up by 16 anchored units per second on every frame.
+        /// Once StartMoving has been called, scrolls up by 16 anchored units per second on every
+        /// frame.
         /// </summary>
         private void Update()
         {
-            (transform as RectTransform).anchoredPosition += new Vector2(0, 8*2) * Time.deltaTime;
+            if (_isMoving)
+            {
+                (transform as RectTransform).anchoredPosition += new Vector2(0, 8*2) * Time.deltaTime;
+            }
         }
     }
 }

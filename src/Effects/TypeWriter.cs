@@ -29,6 +29,7 @@ namespace Effects
         private string _fullText;
         private string _currentText = "";
         private float _nextTriggerTime = -1;
+        private int _runs;
         private DialogEntry _parent;
 
         private void Start()
@@ -67,7 +68,9 @@ namespace Effects
             }
             _text.text = "";
             _currentText = "";
-            if (followUpText is not null)
+            _nextTriggerTime = -1;
+            _runs++;
+            if (followUpText != null)
             {
                 followUpText.ClearAllOnTextChain();
             }
@@ -85,6 +88,7 @@ namespace Effects
             _nextTriggerTime = Time.timeSinceLevelLoad + Random.Range(minTimePerCharacter, maxTimePerCharacter) * DebugHelper.debugSpeedFactor;
             _currentText = "";
             _text.text = "";
+            _runs++;
 
             if (soundToTrigger != null)
             {
@@ -103,7 +107,7 @@ namespace Effects
             if (_nextTriggerTime >= 0 && Time.timeSinceLevelLoad >= _nextTriggerTime)
             {
                 // At most one character is added per frame, even if several delays have passed.
-                _currentText = _fullText.Substring(0, _currentText.Length + 1);
+                _currentText = _fullText.Substring(0, Mathf.Min(_currentText.Length + 1, _fullText.Length));
                 if (_currentText.Length < _fullText.Length)
                 {
                     _nextTriggerTime =
@@ -115,14 +119,19 @@ namespace Effects
                     // before the follow-up starts.
                     _nextTriggerTime = -1;
                     onFinish?.Invoke(null);
-                    if (followUpText is not null)
+                    if (followUpText != null)
                     {
-                        // A delay of zero or less starts the follow-up in this same frame.
+                        // A delay of zero or less starts the follow-up in this same frame. A
+                        // clear or restart of this writer before the delay is over cancels it.
                         if (followUpTextDelay > 0)
                         {
+                            var run = _runs;
                             TimedTriggerManager.CreateTimedTrigger(followUpTextDelay * DebugHelper.debugSpeedFactor, () =>
                             {
-                                followUpText.StartWriting();
+                                if (run == _runs)
+                                {
+                                    followUpText.StartWriting();
+                                }
                             });
                         }
                         else

@@ -32,6 +32,8 @@ namespace Music
 
         private AudioSource _activeMusic;
 
+        private static readonly Dictionary<AudioSource, int> _fades = new Dictionary<AudioSource, int>();
+
         private void Awake()
         {
             Instance = this;
@@ -90,13 +92,16 @@ namespace Music
         /// <summary>
         /// Linear fade that starts from the source's present volume, so it can begin mid-level.
         /// With a 5 s duration the volume is halfway at 2.5 s. Lerp clamps past 1, so the last step
-        /// lands exactly on target.
+        /// lands exactly on target. A later fade on the same source takes over: this one then ends
+        /// where it is and does not stop the source.
         /// </summary>
         public static IEnumerator StartFade(AudioSource audioSource, float duration, float targetVolume, bool stopAtEnd)
         {
             float time = 0f; // Initialize counter
 
             float startVolume = audioSource.volume; // Store starting volume
+
+            var fade = _fades[audioSource] = _fades.GetValueOrDefault(audioSource) + 1;
 
             while (time < duration) // Loop for duration
             {
@@ -106,6 +111,10 @@ namespace Music
                 audioSource.volume = Mathf.Lerp(startVolume, targetVolume, time / duration);
 
                 yield return null;
+                if (_fades[audioSource] != fade)
+                {
+                    yield break;
+                }
             }
 
             if (stopAtEnd)

@@ -168,6 +168,7 @@ namespace UnityEngine
         public static float Cos(float f) => MathF.Cos(f);
         public static float Abs(float f) => MathF.Abs(f);
         public static float Min(float a, float b) => MathF.Min(a, b);
+        public static int Min(int a, int b) => Math.Min(a, b);
         public static float Max(float a, float b) => MathF.Max(a, b);
         public static float Clamp01(float value) => Math.Clamp(value, 0f, 1f);
         public static float Lerp(float a, float b, float t) => LerpUnclamped(a, b, Clamp01(t));

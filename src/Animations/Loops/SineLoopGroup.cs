@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace Animations.Loops {
@@ -52,9 +53,8 @@ namespace Animations.Loops {
 		}
 		
 		/// <summary>
-		/// Each argument is a comma-separated list of floats with the same number of entries.
-		/// float.Parse uses the current culture, so a comma as the decimal separator would clash
-		/// with the list separator.
+		/// Each argument is a comma-separated list of floats with the same number of entries, read
+		/// with a point as the decimal separator whatever the current culture.
 		/// </summary>
 		public static SineLoopGroup ParseFromStrings(string amplitudes, string frequencies, string phases) {
 			string[] amplitudesArray = amplitudes.Split(',');
@@ -64,9 +64,9 @@ namespace Animations.Loops {
 			var floatFrequenciesArray = new List<float>();
 			var floatPhasesArray = new List<float>();
 			for (int i = 0; i < amplitudesArray.Length; i++) {
-				floatAmplitudesArray.Add(float.Parse(amplitudesArray[i]));
-				floatFrequenciesArray.Add(float.Parse(frequenciesArray[i]));
-				floatPhasesArray.Add(float.Parse(phasesArray[i]));
+				floatAmplitudesArray.Add(float.Parse(amplitudesArray[i], CultureInfo.InvariantCulture));
+				floatFrequenciesArray.Add(float.Parse(frequenciesArray[i], CultureInfo.InvariantCulture));
+				floatPhasesArray.Add(float.Parse(phasesArray[i], CultureInfo.InvariantCulture));
 			}
 			
 			var group = new SineLoopGroup(floatAmplitudesArray, floatFrequenciesArray, floatPhasesArray);

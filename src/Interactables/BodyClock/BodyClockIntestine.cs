@@ -19,6 +19,9 @@ namespace Interactables.BodyClock
         private float nextTick = 0;
 
         private int tickCount = 0, intervalCount = 1;
+
+        // Numbers each pause; _pendingPause is the one still waiting to resume, 0 if none.
+        private int _pauses, _pendingPause;
         
         private void Awake()
         {
@@ -46,6 +49,12 @@ namespace Interactables.BodyClock
         public void EndScene()
         {
             nextTick = -1;
+            if (_pendingPause != 0)
+            {
+                // The resume is cancelled, so the tick sound gets its volume back here.
+                _pendingPause = 0;
+                twentyTicksSound.volume = _tickSoundDefaultVolume;
+            }
             twentyTicksSound.Stop();
             combinedSound.Stop();
             BodyClockSpine.Instance.StopRotation();
@@ -86,7 +95,16 @@ namespace Interactables.BodyClock
             combinedSound.Play();
             BodyClockSpine.Instance.TriggerGoRound();
             Debug.LogWarning( "trigger created");
-            TimedTriggerManager.CreateTimedTrigger(20, _continueTicks);
+            // An EndScene within the 20 seconds cancels the resume.
+            var pause = _pendingPause = ++_pauses;
+            TimedTriggerManager.CreateTimedTrigger(20, () =>
+            {
+                if (_pendingPause == pause)
+                {
+                    _pendingPause = 0;
+                    _continueTicks();
+                }
+            });
         }
 
         private void _continueTicks()

@@ -1,8 +1,8 @@
 namespace Interactables.DialogNS
 {
     /// <summary>
-    /// Forwards show, finish and hide to yes or no according to the condition flag. Its own text
-    /// chain is never started.
+    /// Shows yes or no according to the condition flag, and forwards finish and hide to the branch
+    /// it showed. Its own text chain is never started.
     /// </summary>
     public class DialogEntryChoice : DialogEntry
     {
@@ -11,9 +11,12 @@ namespace Interactables.DialogNS
         public DialogEntry yes;
         public DialogEntry no;
 
+        private bool _showsYes;
+
         public override void ShowEntry(DialogEntry previousEntry)
         {
-            if (GameManager.Instance.WasEventTriggered(condition))
+            _showsYes = GameManager.Instance.WasEventTriggered(condition);
+            if (_showsYes)
             {
                 yes.ShowEntry(previousEntry);
             }
@@ -24,12 +27,12 @@ namespace Interactables.DialogNS
         }
 
         /// <summary>
-        /// The condition is checked again on every call. If the chosen branch sets it in between,
-        /// for example through triggersEvent, finish and hide go to the other branch.
+        /// Goes to the branch that ShowEntry chose, even if that branch has set the condition in
+        /// between, for example through triggersEvent.
         /// </summary>
         public override void EntryFinished()
         {
-            if (GameManager.Instance.WasEventTriggered(condition))
+            if (_showsYes)
             {
                 yes.EntryFinished();
             }
@@ -41,7 +44,7 @@ namespace Interactables.DialogNS
 
         public override void HideEntry()
         {
-            if (GameManager.Instance.WasEventTriggered(condition))
+            if (_showsYes)
             {
                 yes.HideEntry();
             }

@@ -64,11 +64,11 @@ namespace Interactables.DialogNS
                 showLocationArrowsFor.ShowArrows();
             }
 
-            if (eventCode != null)
+            if (!string.IsNullOrEmpty(eventCode))
             {
                 GameManager.Instance.PlayerTriggeredEvent(eventCode);
             }
-            if (!ReferenceEquals(responseEntry, null))
+            if (responseEntry != null)
             {
                 // The group is locked first so the earlier leftover entry is hidden before the
                 // response entry shows.
